@@ -268,7 +268,7 @@ namespace PDF_Bates_Numberer
               
                     if (Variables.removeencryption == 1)
                     {
-                        string temp_file = "C:\\Temp\\" + Path.GetFileName(file);
+                        string temp_file = Path.GetTempPath() + Path.GetFileName(file);
                         if (pdfFileInfo.PasswordType == Aspose.Pdf.PasswordType.Inaccessible)
                         {
                             int passwordcount = 0;
@@ -399,7 +399,7 @@ namespace PDF_Bates_Numberer
         public static void removeTemp()
         {
             
-            string[] filenames = Directory.GetFiles("c:\\temp", "*.pdf");
+            string[] filenames = Directory.GetFiles(Path.GetTempPath(), "*.pdf");
             foreach (string filename in filenames)
             {
                 File.Delete(filename);
