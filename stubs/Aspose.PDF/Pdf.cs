@@ -64,9 +64,16 @@ namespace Aspose.Pdf
         {
             using (FileStream output = new FileStream(path, FileMode.Create))
             {
+                PdfStamper stamper;
                 PdfReader.AllowOpenWithFullPermissions = true;
-                PdfStamper stamper = new PdfStamper(reader, output, '\0', reader.IsEncrypted() && !decrypted);
-                PdfReader.AllowOpenWithFullPermissions = false;
+                try
+                {
+                    stamper = new PdfStamper(reader, output, '\0', reader.IsEncrypted() && !decrypted);
+                }
+                finally
+                {
+                    PdfReader.AllowOpenWithFullPermissions = false;
+                }
                 foreach (Page page in Pages)
                     foreach (TextStamp stamp in page.Stamps)
                         stamp.Draw(stamp.Background ? stamper.GetUnderContent(page.Number) : stamper.GetOverContent(page.Number), page.PageInfo);
