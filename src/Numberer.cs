@@ -17,6 +17,7 @@ namespace PDF_Bates_Numberer
         public static bool completed = false;
         public static bool closeprocess = true;
         public static bool decrypt = false;
+        public static string tempfolder = Path.Combine(Path.GetTempPath(), "PDF_Bates_Numberer");
         public static void stamping()
         {
             int i = 0;
@@ -43,6 +44,7 @@ namespace PDF_Bates_Numberer
                     textstamp_bates.TextState.FontStyle = FontStyles.Bold;
                     Pen myP = new Pen(Variables.mycolor);
                     Aspose.Pdf.Color myColor = Aspose.Pdf.Color.FromRgb(myP.Color);
+                    myP.Dispose();
                     textstamp_bates.TextState.ForegroundColor = myColor;
                     if (Variables.position <= 2)
                     {
@@ -210,8 +212,6 @@ namespace PDF_Bates_Numberer
                         {
                             datestamp.Value = DateTime.Now.ToString("dd-MM-yy");
                             page.AddStamp(datestamp);
-                            page.AddStamp(textstamp_bates);
-                            page.AddStamp(textstamp_extra);
                         }
                         Numberer.closeprocess = true;
                     }                  
@@ -268,7 +268,7 @@ namespace PDF_Bates_Numberer
               
                     if (Variables.removeencryption == 1)
                     {
-                        string temp_file = Path.GetTempPath() + Path.GetFileName(file);
+                        string temp_file = Path.Combine(Directory.CreateDirectory(tempfolder).FullName, Path.GetFileName(file));
                         if (pdfFileInfo.PasswordType == Aspose.Pdf.PasswordType.Inaccessible)
                         {
                             int passwordcount = 0;
@@ -374,7 +374,7 @@ namespace PDF_Bates_Numberer
                 string wrongpath = Path.GetFullPath(item2);
                 try
                 {
-                    foreach (string cwrong in Variables.pdfFiles)
+                    foreach (string cwrong in Variables.pdfFiles.ToList())
                     {
                         string filename = Path.GetFileName(cwrong);
                         string filepath = Path.GetFullPath(cwrong);
@@ -399,7 +399,9 @@ namespace PDF_Bates_Numberer
         public static void removeTemp()
         {
             
-            string[] filenames = Directory.GetFiles(Path.GetTempPath(), "*.pdf");
+            if (!Directory.Exists(tempfolder))
+                return;
+            string[] filenames = Directory.GetFiles(tempfolder, "*.pdf");
             foreach (string filename in filenames)
             {
                 File.Delete(filename);

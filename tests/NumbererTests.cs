@@ -152,7 +152,7 @@ namespace Tests
             Variables.stampdate = true;
             MakePdf("a.pdf", 2);
             Run();
-            Assert.Contains(stamp, PageText(Output("a.pdf"), 2));
+            Assert.Equal(2, PageText(Output("a.pdf"), 2).Split(new[] { stamp }, StringSplitOptions.None).Length);
             Assert.Contains("(" + DateTime.Now.ToString("dd-MM-yy") + ")Tj", PageText(Output("a.pdf"), 2));
         }
 
@@ -204,13 +204,20 @@ namespace Tests
         [Fact]
         public void RemoveTempDeletesTheDecryptedCopies()
         {
+            if (Directory.Exists(Numberer.tempfolder))
+                Directory.Delete(Numberer.tempfolder, true);
+            Numberer.removeTemp();
             MakePdf("locked.pdf", 1, "secret");
-            string copy = Path.GetTempPath() + "locked.pdf";
+            string copy = Path.Combine(Numberer.tempfolder, "locked.pdf");
+            string own = Path.Combine(Path.GetTempPath(), "bates-own-" + Guid.NewGuid().ToString("N") + ".pdf");
+            File.WriteAllText(own, "");
             Numberer.decryptPDF();
             Assert.Equal(new[] { copy }, Variables.pdfFiles);
             Assert.True(File.Exists(copy));
             Numberer.removeTemp();
             Assert.False(File.Exists(copy));
+            Assert.True(File.Exists(own));
+            File.Delete(own);
         }
 
         [Fact]
