@@ -279,7 +279,7 @@ namespace PDF_Bates_Numberer
                                 form.ShowDialog();
                                 try
                                 {
-                                    Document doc = new Document(file, Variables.deryptionPassword);
+                                    Document doc = new Document(file, Variables.decryptionPassword);
                                     doc.Decrypt();
                                     doc.Save(temp_file);
                                     doc.Dispose();

@@ -30,7 +30,7 @@ namespace PDF_Bates_Numberer
         public static RegistryKey key;
         public static bool isActivated = false;
         public static int fontsize = 8;
-        public static string deryptionPassword;
+        public static string decryptionPassword;
         public static string destination_path;
         public static string suffix_bates;
         public static string prefix_bates;

@@ -25,7 +25,7 @@ namespace PDF_Bates_Numberer
 
         void btnOK_Click(object sender, EventArgs e)
         {
-            Variables.deryptionPassword = txtPassword.Text;
+            Variables.decryptionPassword = txtPassword.Text;
             Close();
         }
     }
