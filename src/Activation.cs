@@ -118,7 +118,7 @@ namespace PDF_Bates_Numberer
                     Info.FileName = "Updater.exe";
                     Info.WindowStyle = ProcessWindowStyle.Normal;
                     Info.Verb = "runas";
-                    Process pro = Process.Start(Info);
+                    Process.Start(Info);
                     Application.Exit();
                 }
             }

@@ -38,7 +38,7 @@ namespace PDF_Bates_Numberer
                     textstamp_bates.Background = false;
                     textstamp_bates.RightMargin = 20;
                     textstamp_bates.LeftMargin = 20;
-                    textstamp_bates.TextState.FontSize = (float)Variables.stampsize;
+                    textstamp_bates.TextState.FontSize = Variables.stampsize;
                     textstamp_bates.TextState.Font = FontRepository.FindFont("Helvetica");
                     textstamp_bates.TextState.RenderingMode = TextRenderingMode.FillText;
                     textstamp_bates.TextState.FontStyle = FontStyles.Bold;
@@ -132,7 +132,7 @@ namespace PDF_Bates_Numberer
                     datestamp.LeftMargin = 20;
                     datestamp.HorizontalAlignment = HorizontalAlignment.Right;
                     datestamp.VerticalAlignment = VerticalAlignment.Top;
-                    datestamp.TextState.FontSize = (float)Variables.stampsize;
+                    datestamp.TextState.FontSize = Variables.stampsize;
                     datestamp.TextState.RenderingMode = TextRenderingMode.FillText;
                     datestamp.TextState.FontStyle = FontStyles.Bold;
                     datestamp.TextState.Font = FontRepository.FindFont("Helvetica");
@@ -170,7 +170,6 @@ namespace PDF_Bates_Numberer
                             textstamp_extra.XIndent = (page.PageInfo.Width / 2) - 50;
                             textstamp_bates.YIndent = (page.PageInfo.Height / 2) - 50;
                             textstamp_extra.YIndent = (page.PageInfo.Height / 2) - 50;
-                            TextBuilder builder = new TextBuilder(page);
                             page.AddStamp(textstamp_bates);
                             page.AddStamp(textstamp_extra);
                         }
@@ -285,7 +284,7 @@ namespace PDF_Bates_Numberer
                                     doc.Dispose();
                                     break;
                                 }
-                                catch (Aspose.Pdf.InvalidPasswordException ex)
+                                catch (Aspose.Pdf.InvalidPasswordException)
                                 {
                                     passwordcount++;
                                     if (passwordcount <= 2)
@@ -342,7 +341,7 @@ namespace PDF_Bates_Numberer
                                 pdf.Dispose();
 
                             }
-                            catch (Aspose.Pdf.InvalidPasswordException ex)
+                            catch (Aspose.Pdf.InvalidPasswordException)
                             {
                                 MessageBox.Show(Path.GetFileName(file) + "\nThe PDF is either corrupt, or is encrypted... Choose the 'Remove Encryption from PDF' option and try again...", "BelvoTo PDF Bates Stamping", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             }
@@ -371,13 +370,11 @@ namespace PDF_Bates_Numberer
             foreach (string item2 in Variables.decryptpdfFiles)
             {
                 string wrongfile = Path.GetFileName(item2);
-                string wrongpath = Path.GetFullPath(item2);
                 try
                 {
                     foreach (string cwrong in Variables.pdfFiles.ToList())
                     {
                         string filename = Path.GetFileName(cwrong);
-                        string filepath = Path.GetFullPath(cwrong);
                         if (wrongfile == filename)
                         {
                             if (Path.GetFullPath(item2) != Path.GetFullPath(cwrong))
@@ -389,7 +386,7 @@ namespace PDF_Bates_Numberer
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 { 
                 
                 }

@@ -225,11 +225,6 @@ namespace Aspose.Pdf.Text
             return (TextState)MemberwiseClone();
         }
     }
-
-    public class TextBuilder
-    {
-        public TextBuilder(Page page) { }
-    }
 }
 
 namespace Aspose.Pdf.Facades
