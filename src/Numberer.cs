@@ -367,20 +367,20 @@ namespace PDF_Bates_Numberer
             //searching similar file
             //Match to find real file name
             //replace wrong path with real path
-            foreach (string item2 in Variables.decryptpdfFiles)
+            foreach (string realfile in Variables.decryptpdfFiles)
             {
-                string wrongfile = Path.GetFileName(item2);
+                string realname = Path.GetFileName(realfile);
                 try
                 {
-                    foreach (string cwrong in Variables.pdfFiles.ToList())
+                    foreach (string wrongfile in Variables.pdfFiles.ToList())
                     {
-                        string filename = Path.GetFileName(cwrong);
-                        if (wrongfile == filename)
+                        string filename = Path.GetFileName(wrongfile);
+                        if (realname == filename)
                         {
-                            if (Path.GetFullPath(item2) != Path.GetFullPath(cwrong))
+                            if (Path.GetFullPath(realfile) != Path.GetFullPath(wrongfile))
                             {
-                                Variables.pdfFiles.Remove(cwrong);
-                                Variables.pdfFiles.Add(item2);
+                                Variables.pdfFiles.Remove(wrongfile);
+                                Variables.pdfFiles.Add(realfile);
                             }
 
                         }
