@@ -94,7 +94,7 @@ namespace PDF_Bates_Numberer
                     }
                     textstamp_extra.RightMargin = 20;
                     textstamp_extra.LeftMargin = 20;
-                    textstamp_extra.TextState.FontSize = 8;
+                    textstamp_extra.TextState.FontSize = Variables.fontsize;
                     textstamp_extra.TextState.Font = FontRepository.FindFont("Helvetica");
                     textstamp_extra.TextState.RenderingMode = TextRenderingMode.FillText;
                     textstamp_extra.TextState.FontStyle = FontStyles.Regular;
